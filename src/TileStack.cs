@@ -1,0 +1,7 @@
+[System.Serializable]
+public class TileStack {
+	/// <summary>
+	/// Tiles stacked at one map cell.
+	/// </summary>
+	public Tile[] stack;
+}
