@@ -179,6 +179,38 @@ public partial class  BetterRandom : MonoBehaviour
         }
     }
 
+    public virtual void  RenderInChunks()
+    {
+        for (int i = 0; i < chunkWidth; i++)
+        {
+            for (int j = 0; j < chunkHeight; j++)
+            {
+                Chunk chunk = mapChunks[i, j];
+                Transform container = chunk.container.transform;
+                container.position = new Vector3(chunk.position.x, chunk.position.y, 0);
+                
+                for (int x = 0; x < chunkSize; x++)
+                {
+                    for (int y = 0; y < chunkSize; y++)
+                    {
+                        Tile[] stack = chunk.tiles[x, y].stack;
+                        
+                        // Upper layers sit nearer the camera, so roads cover ground. Rows are
+                        // halved on y, as the chunks themselves are.
+                        for (int layer = 0; layer < stack.Length; layer++)
+                        {
+                            if (stack[layer] != null)
+                            {
+                                Tile tile = (Tile)Instantiate(stack[layer], container.position + new Vector3(x, y / 2f, -layer), Quaternion.identity);
+                                tile.transform.parent = container;
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
     public virtual IEnumerator ShowChunks()
     {
 
@@ -236,6 +268,7 @@ public partial class  BetterRandom : MonoBehaviour
         );
         
         InitMapData();
+        CalculatePointsOfInterest();
         // Waits one frame so the loading object can be drawn before chunks are rendered.
         yield return null;
         

@@ -25,6 +25,27 @@ public partial class LoadRoom : MonoBehaviour
 	}
 
 	/// <summary>
+	/// One line per row, top row first: '.' places a tile, '+' an edge and '#' a wall; any other
+	/// character leaves the cell empty. Column c of row r is placed at (c, -r, 0).
+	/// </summary>
+	public void ProcessMapData(string data)
+	{
+		string[] rows = data.Split('\n');
+		for (int r = 0; r < rows.Length; r++)
+		{
+			string row = rows[r].TrimEnd('\r');
+			for (int c = 0; c < row.Length; c++)
+			{
+				GameObject prefab = row[c] == '.' ? tile : row[c] == '+' ? edge : row[c] == '#' ? wall : null;
+				if (prefab != null)
+				{
+					UnityEngine.Object.Instantiate(prefab, new Vector3(c, -r, 0), Quaternion.identity);
+				}
+			}
+		}
+	}
+
+	/// <summary>
 	/// Reads a file relative to Application.dataPath through a file URL and hands its whole text to
 	/// cb once the download finishes.
 	/// </summary>
