@@ -15,9 +15,9 @@ public class Player_Controller : MonoBehaviour {
 		var y = Input.GetAxis("Vertical");
 		var x = Input.GetAxis("Horizontal");
 		
-		// Cast truncates, so partial stick input gives 0; negative input on both axes also gives a
-		// speed of 0 or below.
-		this.animator.SetInteger("Speed", (int)Mathf.Max(y,x));
+		// Cast truncates, so partial stick input gives 0; full input along either axis, in either
+		// direction, gives 1.
+		this.animator.SetInteger("Speed", (int)Mathf.Max(Mathf.Abs(y),Mathf.Abs(x)));
 		
 		// W
 		if(y > 0){

@@ -46,6 +46,32 @@ public class MapTests : SceneTest
 	}
 
 	[Fact]
+	public void ObliqueCameraGivesEachValueItsOwnTwoCells()
+	{
+		var oblique = Camera<cam_oblique>();
+		oblique.horizObl = 0.2f;
+		oblique.vertObl = 0.3f;
+		Engine.Run(0.02f);
+		var matrix = oblique.GetComponent<Camera>().projectionMatrix;
+		Assert.Equal(new[] { 0.2f, 0.2f, 0.3f, 0.3f }, new[] { matrix[0, 1], matrix[0, 2], matrix[1, 0], matrix[1, 2] });
+	}
+
+	[Fact]
+	public void WalkAnimationGetsSpeedAndDirectionInEveryDirection()
+	{
+		var walker = new GameObject();
+		var animator = walker.AddComponent<Animator>();
+		walker.AddComponent<Player_Controller>();
+		Input.SetAxis("Vertical", -1);
+		Engine.Run(0.02f);
+		Assert.Equal((1, 0), (animator.GetInteger("Speed"), animator.GetInteger("Direction")));
+		Input.SetAxis("Vertical", 0);
+		Input.SetAxis("Horizontal", -1);
+		Engine.Run(0.02f);
+		Assert.Equal((1, 3), (animator.GetInteger("Speed"), animator.GetInteger("Direction")));
+	}
+
+	[Fact]
 	public void PointOfInterestGrowsItsColliderAndMeasuresItsRadii()
 	{
 		var poi = new GameObject();
