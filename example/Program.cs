@@ -169,7 +169,7 @@ public static class Scenes
 		main.player = player.transform;
 	}
 
-	public static int Count(string name) => UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == name);
+	static int Count(string name) => UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == name);
 
 	public static int Main(string[] args)
 	{

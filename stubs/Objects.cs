@@ -62,8 +62,8 @@ namespace UnityEngine
 		/// <summary>The active scene's GameObjects, or its components of type T.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object => Engine.Active().SelectMany(g => g.components.Prepend<Object>(g)).OfType<T>().ToArray();
 
-		/// <summary>Takes effect at the end of the frame, children included.</summary>
-		public static void Destroy(Object obj) => Engine.doomed.Add(obj as GameObject ?? ((Component)obj).gameObject);
+		/// <summary>Removes a GameObject, children included, at the end of the frame.</summary>
+		public static void Destroy(Object obj) => Engine.doomed.Add((GameObject)obj);
 	}
 
 	public class GameObject : Object
