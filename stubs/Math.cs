@@ -75,11 +75,8 @@ namespace UnityEngine
 		public static Color black => new Color(0, 0, 0);
 		public static Color red => new Color(1, 0, 0);
 		public static Color blue => new Color(0, 0, 1);
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
+		public static Color Lerp(Color x, Color y, float t) =>
+			new Color(Mathf.Lerp(x.r, y.r, t), Mathf.Lerp(x.g, y.g, t), Mathf.Lerp(x.b, y.b, t), Mathf.Lerp(x.a, y.a, t));
 		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
@@ -131,8 +128,9 @@ namespace UnityEngine
 		{
 			int cx = (int)MathF.Floor(x), cy = (int)MathF.Floor(y);
 			float dx = x - cx, dy = y - cy, u = Fade(dx), v = Fade(dy);
-			float bottom = Corner(cx, cy, dx, dy) + (Corner(cx + 1, cy, dx - 1, dy) - Corner(cx, cy, dx, dy)) * u;
-			float top = Corner(cx, cy + 1, dx, dy - 1) + (Corner(cx + 1, cy + 1, dx - 1, dy - 1) - Corner(cx, cy + 1, dx, dy - 1)) * u;
+			float c00 = Corner(cx, cy, dx, dy), c10 = Corner(cx + 1, cy, dx - 1, dy);
+			float c01 = Corner(cx, cy + 1, dx, dy - 1), c11 = Corner(cx + 1, cy + 1, dx - 1, dy - 1);
+			float bottom = c00 + (c10 - c00) * u, top = c01 + (c11 - c01) * u;
 			return 0.5f + 0.49f * (bottom + (top - bottom) * v);
 		}
 	}
