@@ -136,7 +136,7 @@ public class BasicAI : MonoBehaviour
 			health--;
 			rootMaterial.color = Color.black;
 			
-			if (health <= 0)
+			if (health == 0)
 			{
 				for (int i = 0; i < 90; i++)
 				{

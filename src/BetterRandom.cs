@@ -111,9 +111,9 @@ public partial class  BetterRandom : MonoBehaviour
         int mapy = 0;
         int amapy = 0;
         int value = 1;
-        // Only value survives this branch. It is -1 when the left end's halved row is lower, which
-        // puts the vertical leg on the right column. For example, left (2, 3) and right (10, 9)
-        // halve to rows 1 and 4, so the leg runs along x = 10.
+        // Only value survives this branch. It is -1 when the left end's row is lower, which puts
+        // the vertical leg on the right column. For example, left (2, 3) and right (10, 9) halve
+        // to rows 1.5 and 4.5, so the leg runs along x = 10.
         if (a.x < b.x)
         {
             mapx = (int)a.x;
@@ -121,7 +121,7 @@ public partial class  BetterRandom : MonoBehaviour
             mapy = (int)a.y;
             amapy = (int)b.y;
 
-            if (mapy < amapy)
+            if (a.y < b.y)
                 value = -1;
         }
         else
@@ -131,7 +131,7 @@ public partial class  BetterRandom : MonoBehaviour
             mapy = (int)b.y;
             amapy = (int)a.y;
 
-            if (mapy < amapy)
+            if (b.y < a.y)
                 value = -1;
         }
         

@@ -32,7 +32,7 @@ public class EvilBox : MonoBehaviour
 			hitSound.Play();
 			rootMaterial.color = Color.red;
 			
-			if (health <= 0)
+			if (health == 0)
 			{
 				// On death, 90 bits are thrown with random rotation and force from 4 to 80.
 				for (int i = 0; i < 90; i++)

@@ -18,9 +18,9 @@ public class GlobalLight : MonoBehaviour
 	{
 		// Exponential dimming: about 37 percent of the intensity remains after 25 seconds.
 		dirLight.intensity = Mathf.Lerp(dirLight.intensity, 0, Time.deltaTime / 25);
-		Quaternion tempRotation = dirLightRoot.rotation;
-		// Adds to the raw quaternion y component, not to an angle in degrees.
-		tempRotation.y = dirLightRoot.rotation.y + Time.deltaTime / 25;
-		dirLightRoot.rotation = tempRotation;
+		// Turns the root around y by one degree every 25 seconds, keeping its tilt.
+		Vector3 tempRotation = dirLightRoot.eulerAngles;
+		tempRotation.y = dirLightRoot.eulerAngles.y + Time.deltaTime / 25;
+		dirLightRoot.eulerAngles = tempRotation;
 	}
 }

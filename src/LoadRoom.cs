@@ -47,13 +47,16 @@ public partial class LoadRoom : MonoBehaviour
 
 	/// <summary>
 	/// Reads a file relative to Application.dataPath through a file URL and hands its whole text to
-	/// cb once the download finishes.
+	/// cb once the download finishes. A failed download is logged instead.
 	/// </summary>
 	public System.Collections.IEnumerator ImportFromFile(object relativePath, Action<string> cb)
 	{
 		string url = "file://" + Application.dataPath + "/" + relativePath;
 		WWW download = new WWW(url);
 		yield return download;
-		cb.Invoke(download.text);
+		if (download.error != null)
+			Debug.LogError(download.error);
+		else
+			cb.Invoke(download.text);
 	}
 }

@@ -299,7 +299,7 @@ public class New_Controller : MonoBehaviour {
 		
 		if(reticleVisible){
 			newPosition.x = newPosition.x + (this.reticle.right.x * this.retDot.localPosition.x * 0.5f);
-			newPosition.z = newPosition.z + (this.reticle.right.z * this.retDot.localPosition.z * 0.5f);
+			newPosition.z = newPosition.z + (this.reticle.right.z * this.retDot.localPosition.x * 0.5f);
 		}
 		
 		var cameraHeight = this.cam.pixelHeight;
@@ -489,7 +489,7 @@ public class New_Controller : MonoBehaviour {
 			// is destroyed.
 			this.health = this.health - 1;
 			rootMaterial.color = Color.red;
-			if(this.health <= 0){
+			if(this.health == 0){
 				for(var i = 0; i < 90; i++){
 					var clone = (GameObject)Instantiate(explosionBit, this.transform.position, UnityEngine.Random.rotation);
 					clone.rigidbody.AddRelativeForce(clone.transform.forward * UnityEngine.Random.Range(4f,80f));

@@ -45,9 +45,10 @@ public class  RandomMap : MonoBehaviour
                 double y = j / scale;
                 
                 // Noise scaled by the palette length and floored gives an index. With 4 tiles, 0.6
-                // becomes 2.4 and picks index 2.
+                // becomes 2.4 and picks index 2. Noise can stray just below 0 or above 1, so the
+                // index is kept inside the palette.
                 float noise = Mathf.PerlinNoise((float)x, (float)y) * alength;
-                noise = Mathf.Floor(noise);
+                noise = Mathf.Clamp(Mathf.Floor(noise), 0, alength - 1);
                 
                 Debug.Log(noise);
                 

@@ -84,7 +84,7 @@ public class Tile : MonoBehaviour
         
         int i, j;
         for (i = 0; i < @base.Length; i++)
-            totalBias = (int)(totalBias + @base[i].bias);
+            totalBias = totalBias + (int)Math.Ceiling(@base[i].bias);
         
         // Each base index is pushed once per whole step below its weight, rounding fractions up.
         // Weights 3 and 1 give [0, 0, 0, 1], so the first tile is picked 3 times in 4.

@@ -19,15 +19,13 @@ public class cam_oblique : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Writes off-diagonal projection entries to skew the view: horizObl into [0, 2] and [0, 1],
-	/// vertObl into [1, 2] and [1, 0].
+	/// Makes the view oblique: x and y shift with depth, by horizObl through [0, 2] and by vertObl
+	/// through [1, 2].
 	/// </summary>
 	public void SetObliqueness(float horizObl, float vertObl) {
 	    Matrix4x4 mat = GetComponent<Camera>().projectionMatrix;
 	    mat[0, 2] = horizObl;
-	    mat[0, 1] = horizObl;
 	    mat[1, 2] = vertObl;
-		mat[1, 0] = vertObl;
 	    GetComponent<Camera>().projectionMatrix = mat;
 	}
 }

@@ -144,6 +144,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
+		public static void LogError(object message) => Console.Error.WriteLine(message);
 		/// <summary>Nothing renders here, so nothing is drawn.</summary>
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default) { }
 	}
@@ -154,11 +155,15 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	/// <summary>Reads a file:// URL from disk.</summary>
+	/// <summary>Reads a file:// URL from disk; a file that can't be read leaves text empty and sets error.</summary>
 	public class WWW
 	{
-		public readonly string text;
-		public WWW(string url) { text = File.ReadAllText(new Uri(url).LocalPath); }
+		public readonly string text = "", error;
+		public WWW(string url)
+		{
+			try { text = File.ReadAllText(new Uri(url).LocalPath); }
+			catch (IOException e) { error = e.Message; }
+		}
 	}
 
 	public static class Application

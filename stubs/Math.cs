@@ -98,6 +98,7 @@ namespace UnityEngine
 	{
 		public const float Deg2Rad = MathF.PI / 180, Rad2Deg = 180 / MathF.PI;
 		public static float Clamp01(float t) => Math.Clamp(t, 0, 1);
+		public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);

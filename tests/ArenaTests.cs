@@ -80,6 +80,12 @@ public class ArenaTests : SceneTest
 		Input.SetButton("Aim", true);
 		Engine.Run(2);
 		Assert.Equal(10, controller.cam.orthographicSize, 3);
+		// The camera leads the reticle by half the dot's distance, along z as along x.
+		Engine.Reset();
+		controller = Arena();
+		Input.SetAxis("LookVertical", 1);
+		Engine.Run(2);
+		Assert.Equal(-0.5f * controller.retDot.localPosition.x, controller.cam.transform.position.z, 1);
 	}
 
 	[Fact]
@@ -251,8 +257,11 @@ public class ArenaTests : SceneTest
 	{
 		Arena();
 		var sun = GameObject.Find("Sun");
+		sun.transform.parent.eulerAngles = new Vector3(50, 0, 0);
 		Engine.Run(25);
 		Assert.Equal(0.368f, sun.GetComponent<Light>().intensity, 2);
-		Assert.True(sun.transform.parent.eulerAngles.y > 10);
+		// A degree every 25 s around y, the tilt kept.
+		Assert.Equal(50, sun.transform.parent.eulerAngles.x, 1);
+		Assert.Equal(1, sun.transform.parent.eulerAngles.y, 1);
 	}
 }

@@ -46,14 +46,14 @@ public class MapTests : SceneTest
 	}
 
 	[Fact]
-	public void ObliqueCameraGivesEachValueItsOwnTwoCells()
+	public void ObliqueCameraOffsetsXAndYByDepthWithoutShearingThem()
 	{
 		var oblique = Camera<cam_oblique>();
 		oblique.horizObl = 0.2f;
 		oblique.vertObl = 0.3f;
 		Engine.Run(0.02f);
 		var matrix = oblique.GetComponent<Camera>().projectionMatrix;
-		Assert.Equal(new[] { 0.2f, 0.2f, 0.3f, 0.3f }, new[] { matrix[0, 1], matrix[0, 2], matrix[1, 0], matrix[1, 2] });
+		Assert.Equal(new[] { 0f, 0.2f, 0f, 0.3f }, new[] { matrix[0, 1], matrix[0, 2], matrix[1, 0], matrix[1, 2] });
 	}
 
 	[Fact]
@@ -103,11 +103,10 @@ public class MapTests : SceneTest
 		Assert.All(cells["Ground(Clone)"], c => Assert.Same(map.mapChunks[c.x / 10, c.y / 10].container.transform, c.parent));
 		Assert.All(cells["Road(Clone)"], c => Assert.Equal(-1, c.z));
 
-		// Every road cell is reached from the first through its eight neighbours: the leg steps
-		// diagonally where both ends share a halved row.
+		// Every road cell is reached from the first through its four neighbours.
 		var road = cells["Road(Clone)"].Select(c => (c.x, c.y)).ToList();
 		var reached = new HashSet<(int x, int y)> { road[0] };
-		bool Touches((int x, int y) r) => !reached.Contains(r) && reached.Any(s => Math.Abs(s.x - r.x) <= 1 && Math.Abs(s.y - r.y) <= 1);
+		bool Touches((int x, int y) r) => !reached.Contains(r) && reached.Any(s => Math.Abs(s.x - r.x) + Math.Abs(s.y - r.y) == 1);
 		while (road.Any(Touches))
 			reached.UnionWith(road.Where(Touches).ToList());
 		Assert.Equal(road.Count, reached.Count);
