@@ -20,7 +20,7 @@ public class GlobalLight : MonoBehaviour
 		dirLight.intensity = Mathf.Lerp(dirLight.intensity, 0, Time.deltaTime / 25);
 		// Turns the root around y by one degree every 25 seconds, keeping its tilt.
 		Vector3 tempRotation = dirLightRoot.eulerAngles;
-		tempRotation.y = dirLightRoot.eulerAngles.y + Time.deltaTime / 25;
+		tempRotation.y = tempRotation.y + Time.deltaTime / 25;
 		dirLightRoot.eulerAngles = tempRotation;
 	}
 }
