@@ -121,7 +121,7 @@ public class BasicAI : MonoBehaviour
 		{
 			rot.eulerAngles = new Vector3(rot.eulerAngles.x, rot.eulerAngles.y + UnityEngine.Random.Range(-spread, spread), rot.eulerAngles.z);
 		}
-		GameObject clone = (GameObject) UnityEngine.Object.Instantiate(bullet, muzzle.position, rot);
+		UnityEngine.Object.Instantiate(bullet, muzzle.position, rot);
 		yield return new WaitForSeconds(fireRate);
 		allowFire = true;
 	}

@@ -218,8 +218,6 @@ public partial class  BetterRandom : MonoBehaviour
         while(true) {
             int i, j;
             
-            var cLength = mapChunks.Length;
-            
             Vector3 camPos = cam.transform.position;
             
             

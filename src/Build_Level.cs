@@ -15,7 +15,7 @@ public class Build_Level : MonoBehaviour
 		{
 			for (int y = 0; y < levelHeight; y++)
 			{
-				GameObject tile = (GameObject) UnityEngine.Object.Instantiate(ground, new Vector3(x, y, 0), Quaternion.identity);
+				UnityEngine.Object.Instantiate(ground, new Vector3(x, y, 0), Quaternion.identity);
 			}
 		}
 	}

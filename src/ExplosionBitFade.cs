@@ -18,9 +18,8 @@ public class ExplosionBitFade : MonoBehaviour
 		// about 2.3 seconds.
 		while (renderer.material.color.a > 0.1f)
 		{
-			float tempAlpha = Mathf.Lerp(renderer.material.color.a, 0, Time.deltaTime);
 			Color tempColor = renderer.material.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = Mathf.Lerp(tempColor.a, 0, Time.deltaTime);
 			renderer.material.color = tempColor;
 			yield return null;
 		}

@@ -28,7 +28,7 @@ public class HealthIndicator : MonoBehaviour
 		float health = playerHealth / playerMaxHealth;
 		float healthInverted = 1 - health;
 		Color tempColor = rootMaterial.color;
-		float alpha = tempColor.a = healthInverted;
+		tempColor.a = healthInverted;
 		rootMaterial.color = tempColor;
 	}
 }

@@ -22,11 +22,11 @@ public class MainCamera : MonoBehaviour
 		// that range, the camera keeps its last value on that axis.
 		float camX = x > 0 && x < mapWidth ? x : cam.transform.position.x;
 		Vector3 tempPositionX = cam.transform.position;
-		float posX = tempPositionX.x = camX;
+		tempPositionX.x = camX;
 		cam.transform.position = tempPositionX;
 		float camY = y > 0 && y < mapHeight ? y : cam.transform.position.y;
 		Vector3 tempPositionY = cam.transform.position;
-		float posY = tempPositionY.y = camY;
+		tempPositionY.y = camY;
 		cam.transform.position = tempPositionY;
 		Debug.Log(cam.transform.position);
 	}

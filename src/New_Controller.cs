@@ -198,29 +198,24 @@ public class New_Controller : MonoBehaviour {
 			}else{
 				var poi = (PointOfInterest)poiObject.GetComponent(typeof(PointOfInterest));
 				
-				var poiBias = default(float);
-				
 				var innerRadius = poi.GetInnerRadius();
 				var outerRadius = poi.GetOuterRadius();
 				
 				
-				var outerRadiusPoint = Vector3.Distance (this.transform.position, poiObject.transform.position) - innerRadius;
 				var diag = Vector3.Distance(this.transform.position, poiObject.transform.position);
 				
 				
 				// Bias is 1 at the inner radius and 0 at the outer radius; e.g. inner 2, outer
 				// 5.5, distance 3 gives 1 - 1/3.5 = 0.71. It goes above 1 inside the inner radius
 				// and below 0 outside the outer one.
-				poiBias = 1.0f - ((diag - innerRadius) / (outerRadius - innerRadius));
-				
-				var showLetterbox = poi.showLetterbox;
+				var poiBias = 1.0f - ((diag - innerRadius) / (outerRadius - innerRadius));
 				
 				var poiHash = new Hashtable();
 				poiHash.Add("position", poiObject.transform.position);
 				poiHash.Add("object", poiObject);
 				poiHash.Add("bias", poiBias);
 				
-				poiHash.Add("showLetterbox", showLetterbox);
+				poiHash.Add("showLetterbox", poi.showLetterbox);
 				
 				activePOIs.Add(poiHash);
 			}
@@ -243,7 +238,7 @@ public class New_Controller : MonoBehaviour {
 		
 		var aiming = Input.GetButton("Aim");
 		
-		var rot = this.CalculateReticleRotation(this.reticle);
+		this.CalculateReticleRotation(this.reticle);
 		
 		// A look stick near rest hides the reticle and zooms back in.
 		if((Mathf.Abs(Input.GetAxis("LookHorizontal")) < 0.005f) && (Mathf.Abs(Input.GetAxis("LookVertical")) < 0.005f)){
@@ -256,18 +251,14 @@ public class New_Controller : MonoBehaviour {
 			reticleVisible = true;
 			this.CalculateReticleRotation(this.reticle);
 			if(aiming && (reticleVisible != false)){
-				var l = Mathf.Lerp(this.retDot.localPosition.x, 9, Time.deltaTime * 5);
 				var pos = this.retDot.localPosition;
-				var value =  l;
-				pos.x = value;
+				pos.x = Mathf.Lerp(pos.x, 9, Time.deltaTime * 5);
 				this.retDot.localPosition = pos;
 				this.ZoomTo(this.cameraCompletelyOut, cameraZoomRate);
 				
 			}else{	
-				var l = Mathf.Lerp(this.retDot.localPosition.x, 5, Time.deltaTime * 5);
 				var pos = this.retDot.localPosition;
-				var value =  l;
-				pos.x = value;
+				pos.x = Mathf.Lerp(pos.x, 5, Time.deltaTime * 5);
 				this.retDot.localPosition = pos;
 				this.ZoomTo(this.cameraSlightlyOut, cameraZoomRate);
 			}
@@ -301,9 +292,6 @@ public class New_Controller : MonoBehaviour {
 			newPosition.x = newPosition.x + (this.reticle.right.x * this.retDot.localPosition.x * 0.5f);
 			newPosition.z = newPosition.z + (this.reticle.right.z * this.retDot.localPosition.x * 0.5f);
 		}
-		
-		var cameraHeight = this.cam.pixelHeight;
-		var cameraWidth = this.cam.pixelWidth;
 		
 		var playerScreenPos = this.cam.WorldToScreenPoint(this.transform.position);
 		
@@ -368,8 +356,6 @@ public class New_Controller : MonoBehaviour {
 		
 		}
 		
-		var lockX = false;
-		var lockZ = false;
 		var startX = this.transform.position.x;
 		var startZ = this.transform.position.z;
 		
@@ -401,38 +387,26 @@ public class New_Controller : MonoBehaviour {
 	}
 	
 	public void ShowLetterbox(){
-		var n = cam.rect.height;
-		var l = Mathf.Lerp(n, 0.9f, Time.deltaTime/2);
-		var pos = cam.rect;
-		var newval = l;
-		pos.height = newval;
-		cam.rect = pos;
+		var rect = cam.rect;
+		rect.height = Mathf.Lerp(rect.height, 0.9f, Time.deltaTime/2);
+		cam.rect = rect;
 		
 		
-		var nx = cam.rect.y;
-		var l1 = Mathf.Lerp(nx, 0.05f, Time.deltaTime/2);
-		var pos1 = cam.rect;
-		var newval1 = l1;
-		pos1.y = newval1;
-		cam.rect = pos1;
+		rect = cam.rect;
+		rect.y = Mathf.Lerp(rect.y, 0.05f, Time.deltaTime/2);
+		cam.rect = rect;
 	}
 	
 	
 	public void HideLetterbox(){
-		var n = cam.rect.height;
-		var l = Mathf.Lerp(n, 1f, Time.deltaTime/2);
-		var pos = cam.rect;
-		var newval = l;
-		pos.height = newval;
-		cam.rect = pos;
+		var rect = cam.rect;
+		rect.height = Mathf.Lerp(rect.height, 1f, Time.deltaTime/2);
+		cam.rect = rect;
 		
 		
-		var nx = cam.rect.y;
-		var l1 = Mathf.Lerp(nx, 0f, Time.deltaTime/2);
-		var pos1 = cam.rect;
-		var newval1 = l1;
-		pos1.y = newval1;
-		cam.rect = pos1;
+		rect = cam.rect;
+		rect.y = Mathf.Lerp(rect.y, 0f, Time.deltaTime/2);
+		cam.rect = rect;
 	}
 
 	/*
@@ -464,17 +438,15 @@ public class New_Controller : MonoBehaviour {
 		var rot = Quaternion.identity;
 		
 		// Only yaw is copied from the reticle; the spread adds a random offset in degrees.
-		var ang = this.reticle.rotation.eulerAngles.y;
 		var ptRot = rot.eulerAngles;
-		ptRot.y = ang;
+		ptRot.y = this.reticle.rotation.eulerAngles.y;
 		rot.eulerAngles = ptRot;
 		if(!isAiming){
-			var ang1 = rot.eulerAngles.y + UnityEngine.Random.Range(spread * -1f, spread);
 			var ptRot1 = rot.eulerAngles;
-			ptRot1.y = ang1;
+			ptRot1.y = ptRot1.y + UnityEngine.Random.Range(spread * -1f, spread);
 			rot.eulerAngles = ptRot1;
 		}
-		var clone = (GameObject)Instantiate(this.bullet, muzzle.position, rot);
+		Instantiate(this.bullet, muzzle.position, rot);
 		yield return new WaitForSeconds(fireRate);
 		this.allowFire = true;
 	}

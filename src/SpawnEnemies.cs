@@ -26,11 +26,10 @@ public class SpawnEnemies : MonoBehaviour {
 			var rnd = UnityEngine.Random.Range(0, spawnCount);
 			var rndSpawnPoint = spawnPoints[rnd];
 			//now create a clone of the Enemy
-			var clone = (GameObject)Instantiate(enemyPrefab, rndSpawnPoint.transform.position, Quaternion.identity);
+			Instantiate(enemyPrefab, rndSpawnPoint.transform.position, Quaternion.identity);
 			
 			//wait between half a second and 2 seconds
-			var rnd2 = UnityEngine.Random.Range(0.5f, 2);
-			yield return new WaitForSeconds(rnd2);
+			yield return new WaitForSeconds(UnityEngine.Random.Range(0.5f, 2));
 		}
 	}
 }

@@ -53,9 +53,7 @@ public class Tile : MonoBehaviour
         if(bias >= biasedBaseTiles.length || bias < 0) 
             tile = @base[0].tile;
         else {
-            object tilebias = biasedBaseTiles[bias];
-            var v = RuntimeServices.UnboxInt32(tilebias);
-            tile = @base[v].tile;
+            tile = @base[RuntimeServices.UnboxInt32(biasedBaseTiles[bias])].tile;
         }
         
         return tile;
