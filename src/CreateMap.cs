@@ -22,7 +22,7 @@ public class CreateMap : MonoBehaviour
 	
 	public void Start()
 	{
-		mapHeights = (float[,]) System.Array.CreateInstance(typeof(float), new int[]{100, 100});
+		mapHeights = new float[100, 100];
 		mapWidth = 100;
 		mapHeight = 100;
 		gradientValue = 1f / mapHeight;

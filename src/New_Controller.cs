@@ -148,7 +148,7 @@ public class New_Controller : MonoBehaviour {
 		Quaternion rot = Quaternion.identity;
 		// Atan2 gives radians in -pi..pi; this turns them into degrees around Y, so stick (0,1)
 		// gives 90.
-		rot.eulerAngles = new Vector3(0, Mathf.Atan2(newY, newX) * 180 / 3.1415927f, 0);
+		rot.eulerAngles = new Vector3(0, Mathf.Atan2(newY, newX) * Mathf.Rad2Deg, 0);
 		reticleObjectToSet.rotation = rot;
 		
 		return reticleObjectToSet.rotation;
@@ -316,7 +316,7 @@ public class New_Controller : MonoBehaviour {
 				var showLetterbox = (bool)poiPosition["showLetterbox"];
 				
 				// Each POI adds its bias on top of the current zoom, so several POIs stack.
-				this.ZoomTo(this.currentZoom + (poiBias / 1), cameraZoomRate);
+				this.ZoomTo(this.currentZoom + poiBias, cameraZoomRate);
 				newPosition = Vector3.Lerp(newPosition, poiPos, poiBias * del);
 			}
 		}else{
@@ -443,7 +443,7 @@ public class New_Controller : MonoBehaviour {
 		rot.eulerAngles = ptRot;
 		if(!isAiming){
 			var ptRot1 = rot.eulerAngles;
-			ptRot1.y = ptRot1.y + UnityEngine.Random.Range(spread * -1f, spread);
+			ptRot1.y = ptRot1.y + UnityEngine.Random.Range(-spread, spread);
 			rot.eulerAngles = ptRot1;
 		}
 		Instantiate(this.bullet, muzzle.position, rot);

@@ -11,7 +11,7 @@ public class  RandomMap : MonoBehaviour
     // Height of our map
     public double height;
     // Used for PerlinNoise function we want to adjust that for random maps
-    public double scale = 5F;
+    public double scale = 5;
 
     // Keeps track of our map data
     private double[,]  mapData;
@@ -68,7 +68,7 @@ public class  RandomMap : MonoBehaviour
 
     public RandomMap()
     {
-        scale = (double)5;
+        scale = 5;
         tileWidth = 64;
         tileHeight = 64;
         chunkSize = 100;

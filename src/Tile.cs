@@ -101,7 +101,7 @@ public class Tile : MonoBehaviour
         // Every base tile prefab needs a SpriteRenderer to copy the sprite from.
         spriteRenderer.sprite = ((SpriteRenderer)_base.GetComponent(typeof(SpriteRenderer))).sprite;
         // With a variance of 0.05, the gray level lands between 0.95 and 1.
-        Brightness((float)UnityEngine.Random.Range(1 - (float)colorVariance, 1));
+        Brightness(UnityEngine.Random.Range(1 - colorVariance, 1));
     }
 
     public virtual void  Update()
