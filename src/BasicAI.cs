@@ -48,10 +48,10 @@ public class BasicAI : MonoBehaviour
 	}
 	
 	[Boo.Lang.DuckTyped()]
-	public object ShowReticle(object reticleVisibilty)
+	public object ShowReticle(object reticleVisibility)
 	{
-		reticle.gameObject.SetActive(RuntimeServices.UnboxBoolean(reticleVisibilty));
-		return reticleVisibilty;
+		reticle.gameObject.SetActive(RuntimeServices.UnboxBoolean(reticleVisibility));
+		return reticleVisibility;
 	}
 	
 	public void Update()

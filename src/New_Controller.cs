@@ -15,7 +15,7 @@ public class New_Controller : MonoBehaviour {
 	private UnityScript.Lang.Array cameraHistory = new UnityScript.Lang.Array();
 	// Store some points outside the default range that the camera can handle
 	private ArrayList pointsOfInterestOuter = new ArrayList();
-	private Vector3 pointsOfInterestInnter;
+	private Vector3 pointsOfInterestInner;
 	
 	public float jumpForce = 300.0f;
 
@@ -104,10 +104,10 @@ public class New_Controller : MonoBehaviour {
 		}
 	}
 	
-	public object ShowReticle(object reticleVisibilty){
-		bool visible = (bool)reticleVisibilty;
+	public object ShowReticle(object reticleVisibility){
+		bool visible = (bool)reticleVisibility;
 		reticle.gameObject.SetActive(visible);
-		return reticleVisibilty;
+		return reticleVisibility;
 	}
 	
 	/// <summary>

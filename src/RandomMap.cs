@@ -52,9 +52,9 @@ public class  RandomMap : MonoBehaviour
                 
                 Debug.Log(noise);
                 
-                GameObject r = tilePalette.exteriorTiles[(int)noise];
+                GameObject tile = tilePalette.exteriorTiles[(int)noise];
                 
-                Instantiate(r, new Vector3((float)(i + tileWidth), (float)(j + tileHeight), 0), Quaternion.identity);
+                Instantiate(tile, new Vector3((float)(i + tileWidth), (float)(j + tileHeight), 0), Quaternion.identity);
                 
                 // Yields after every 100 tiles so placement spreads over frames; a 200 by 200 map
                 // takes 400 frames.

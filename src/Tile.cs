@@ -67,11 +67,11 @@ public class Tile : MonoBehaviour
         return GetBaseTile(bias);
     }
 
-    public virtual void  Brightness(float newBrigthness)
+    public virtual void  Brightness(float newBrightness)
     {
         // brightness keeps only the truncated whole part, so 0.97 is stored as 0.
-        brightness = (int)newBrigthness;
-        spriteRenderer.color = new Color(newBrigthness, newBrigthness, newBrigthness);
+        brightness = (int)newBrightness;
+        spriteRenderer.color = new Color(newBrightness, newBrightness, newBrightness);
     }
 
     public virtual void  Start()
@@ -96,10 +96,10 @@ public class Tile : MonoBehaviour
         
         
         
-        GameObject _base = GetRandomBaseTile();
+        GameObject baseTile = GetRandomBaseTile();
         
         // Every base tile prefab needs a SpriteRenderer to copy the sprite from.
-        spriteRenderer.sprite = ((SpriteRenderer)_base.GetComponent(typeof(SpriteRenderer))).sprite;
+        spriteRenderer.sprite = ((SpriteRenderer)baseTile.GetComponent(typeof(SpriteRenderer))).sprite;
         // With a variance of 0.05, the gray level lands between 0.95 and 1.
         Brightness(UnityEngine.Random.Range(1 - colorVariance, 1));
     }
