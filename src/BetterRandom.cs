@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 
 [Serializable]
-public partial class  BetterRandom : MonoBehaviour
+public class  BetterRandom : MonoBehaviour
 {
     public double mapWidth;
 

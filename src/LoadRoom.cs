@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class LoadRoom : MonoBehaviour
+public class LoadRoom : MonoBehaviour
 {
 	public string filePath;
 	
