@@ -195,7 +195,7 @@ public static class Scenes
 	}
 
 	static readonly List<string> report = new List<string>();
-	static void Report(string job, string text) => report.Add($"{job,-22} {text}");
+	static void Report(string what, string text) => report.Add($"{what,-22} {text}");
 
 	static void PlayArena()
 	{

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The arena's jobs, on the example's arena scene.</summary>
+/// <summary>What the arena's scripts do, on the example's arena scene.</summary>
 public class ArenaTests : SceneTest
 {
 	GameObject enemyPrefab;
